@@ -183,7 +183,7 @@ public class MenuHandlerGameplay : MonoBehaviour {
 	/// </summary>
 	IEnumerator ShowAdWhenReady()										// Função de anúncio
 	{
-		while (!Advertisement.isReady())
+		while (!Advertisement.IsReady())
 			yield return null;
 		
 		Advertisement.Show();

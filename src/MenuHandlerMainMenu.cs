@@ -110,14 +110,14 @@ public class MenuHandlerMainMenu : MonoBehaviour {
 
 	/// <summary>
 	/// activeMenu must not be null. Background and showroom are left as they are. The options and
-	/// graphics flags keep their values, so the next toggle goes by the flag, not by what is
-	/// visible.
+	/// graphics flags are cleared with their panels, so the next toggle opens them.
 	/// </summary>
 	public void EnableMenu (GameObject activeMenu)								// Função retangular (menus de seleção...)
 	{	
 		entranceMenu.SetActive(false);												// Janela de entrada
 		optionsMenu.SetActive(false);												// Janela de opções
 		graphicsMenu.SetActive(false);												// Janela de gráficos
+		optionsMenuOn = graphicsMenuOn = false;										// Janelas ocultas, flags limpas
 		gameTypeMenu.SetActive(false);												// Janela de tipos de jogos
 		selectVehicleMenu.SetActive(false);											// Janela para escolha de veículos
 		freeRideStagesMenu.SetActive(false);										// Janela de seleção dos cenários do modo FreeRide

@@ -5,7 +5,7 @@ using UnityEngine.Advertisements;
 
 public class SelectCar : MonoBehaviour {
 
-	void start () {
+	void Start () {
         GameObject.Find("admob").SendMessage("RequestInterstitial");
 
 	}

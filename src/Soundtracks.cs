@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// Marks a music source, which the pause menu leaves playing.
+public class Soundtracks : MonoBehaviour {
+}
