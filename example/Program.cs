@@ -29,9 +29,10 @@ public static class Program {
             if (words.Length == 0) continue;
             if (words[0] == "wait")
             {
-                for (int frame = (int)Math.Round(float.Parse(words[1]) / 0.02f); frame > 0; frame--) Engine.Frame();
+                float.TryParse(words.ElementAtOrDefault(1), out float seconds);
+                for (int frame = (int)Math.Round(seconds / 0.02f); frame > 0; frame--) Engine.Frame();
             }
-            else Press(words[0], words.Length > 1 ? words[1] : null);
+            else Press(words[0], words.ElementAtOrDefault(1));
             Engine.Frame();
             PrintScreen();
         }
@@ -45,6 +46,7 @@ public static class Program {
         foreach (var level in new[] { "Arena", "Town_Highway", "Town_Highway_Night" }) Engine.levels.Add((level, Level));
     }
 
+    /// <summary>What every scene holds: "admob", and the VehicleList with the three car prefabs.</summary>
     static GameObject[] Common()
     {
         new GameObject("admob").AddComponent<AdMob>();
