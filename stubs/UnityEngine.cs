@@ -87,9 +87,9 @@ namespace UnityEngine
 
         public void SendMessage(string methodName)
         {
-            var receivers = components.Where(c => Engine.Method(c, methodName) != null).ToList();
+            var receivers = components.Select(c => (c, method: Engine.Method(c, methodName))).Where(r => r.method != null).ToList();
             if (receivers.Count == 0) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            receivers.ForEach(c => Engine.Method(c, methodName).Invoke(c, null));
+            receivers.ForEach(r => r.method.Invoke(r.c, null));
         }
     }
 
