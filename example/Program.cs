@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public static class Program {
 
-    static readonly string[] panels = { "Background", "Entrance", "Options", "Graphics", "GameType", "SelectVehicle",
+    public static readonly string[] panels = { "Background", "Entrance", "Options", "Graphics", "GameType", "SelectVehicle",
         "Showroom", "FreeRideStages", "ParkingStages", "GetCoins", "Loading", "NotEnoughCoins" };
     static readonly Sprite soundON = new Sprite { name = "SoundON" }, soundOFF = new Sprite { name = "SoundOFF" };
 
@@ -30,12 +30,18 @@ public static class Program {
             if (words[0] == "wait")
             {
                 float.TryParse(words.ElementAtOrDefault(1), out float seconds);
-                for (int frame = (int)Math.Round(seconds / 0.02f); frame > 0; frame--) Engine.Frame();
+                Wait(seconds);
             }
             else Press(words[0], words.ElementAtOrDefault(1));
             Engine.Frame();
             PrintScreen();
         }
+    }
+
+    /// <summary>Lets the seconds pass, a frame each 0.02.</summary>
+    public static void Wait(float seconds)
+    {
+        for (int frame = (int)Math.Round(seconds / 0.02f); frame > 0; frame--) Engine.Frame();
     }
 
     /// <summary>The build list: the main menu, then three levels that share one layout.</summary>

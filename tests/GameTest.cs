@@ -22,11 +22,6 @@ public abstract class GameTest
         Engine.Frame();
     }
 
-    protected static void Wait(float seconds)
-    {
-        for (int frame = 0; frame < seconds / 0.02f; frame++) Engine.Frame();
-    }
-
     protected static GameObject Named(string name) => Engine.objects.First(o => o.name == name);
 
     protected static string[] Shown(params string[] panels) => panels.Where(p => GameObject.Find(p)).ToArray();

@@ -4,8 +4,7 @@ using Xunit;
 
 public class MainMenuTests : GameTest
 {
-    static readonly string[] Panels = { "Background", "Entrance", "Options", "Graphics", "GameType", "SelectVehicle",
-        "Showroom", "FreeRideStages", "ParkingStages", "GetCoins", "Loading", "NotEnoughCoins" };
+    static readonly string[] Panels = Program.panels;
 
     static MenuHandlerMainMenu Menu => MenuHandlerMainMenu.Instance;
 
@@ -140,7 +139,7 @@ public class MainMenuTests : GameTest
         Engine.Frame();
         Showroom.Instance.positiveCarIndex();
         Assert.Equal("Car1(Clone)", Car.name);
-        Wait(0.6f);
+        Program.Wait(0.6f);
         Showroom.Instance.negativeCarIndex();
         Assert.Equal("Car0(Clone)", Car.name);
     }
@@ -152,10 +151,10 @@ public class MainMenuTests : GameTest
         Engine.Frame();
         Showroom.Instance.negativeCarIndex();
         Assert.Equal("Car2(Clone)", Car.name);
-        Wait(0.6f);
+        Program.Wait(0.6f);
         Showroom.Instance.positiveCarIndex();
         Assert.Equal("Car0(Clone)", Car.name);
-        Wait(0.4f);
+        Program.Wait(0.4f);
         Showroom.Instance.positiveCarIndex();
         Assert.Equal("Car0(Clone)", Car.name);
     }
