@@ -156,7 +156,7 @@ public class MainMenuTests : GameTest
         Assert.Equal("Car0(Clone)", Car.name);
         Program.Wait(0.4f);
         Showroom.Instance.positiveCarIndex();
-        Assert.Equal("Car0(Clone)", Car.name);
+        Assert.Equal(("Car0(Clone)", 0), (Car.name, Showroom.Instance.carIndex));
     }
 
     [Fact]
