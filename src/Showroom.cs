@@ -31,7 +31,6 @@ public class Showroom : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        playerCars = new GameObject[VehicleList.Instance.playerCars.Length];
         playerCars = VehicleList.Instance.playerCars;
         currentCar = GameObject.FindGameObjectWithTag("Player");
         carIndex = 0;
