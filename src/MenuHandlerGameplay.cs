@@ -125,11 +125,11 @@ public class MenuHandlerGameplay : MonoBehaviour {
 
 			// On resume, every non-soundtrack source found now is enabled, whatever its state was
 			// before the pause.
-			foreach(AudioSource pauseSounds1 in sounds)					// Continuando os sons
+			foreach(AudioSource pauseSounds in sounds)					// Continuando os sons
 			{
-				if(pauseSounds1.GetComponent<Soundtracks>()==null)		// Ignorando as trilhas sonoras
+				if(pauseSounds.GetComponent<Soundtracks>()==null)		// Ignorando as trilhas sonoras
 				{	
-					pauseSounds1.enabled = true;						// Habilitando o som
+					pauseSounds.enabled = true;						// Habilitando o som
 				}
 			}
 		}
