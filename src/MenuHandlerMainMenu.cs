@@ -216,16 +216,16 @@ public class MenuHandlerMainMenu : MonoBehaviour {
 	/// <summary>
 	/// The value is a scene name, which StartScene loads by name.
 	/// </summary>
-	public void SelectScene(string selectedLevelIndex)							// Método de seleção de cenários
+	public void SelectScene(string selectedLevelName)							// Método de seleção de cenários
 	{
-		PlayerPrefs.SetString ("SceneIndex", selectedLevelIndex);						// Salva a chave do cenário selecionado
+		PlayerPrefs.SetString ("SceneIndex", selectedLevelName);						// Salva a chave do cenário selecionado
 	}
 
 	public void StartScene()													// Método que inicia os cenários
 	{
 		// SelectScene must have stored a name first. The scene must be in the build settings.
-		string getLevelName = PlayerPrefs.GetString("SceneIndex");						// Pega a chave do nome do nível do cenário selecionado
-		Application.LoadLevel(getLevelName);									// Carrega o cenário escolhido
+		string levelName = PlayerPrefs.GetString("SceneIndex");						// Pega a chave do nome do nível do cenário selecionado
+		Application.LoadLevel(levelName);									// Carrega o cenário escolhido
 
 	}
 
