@@ -275,6 +275,6 @@ public class MenuHandlerMainMenu : MonoBehaviour {
 	{
 		// This polls once per frame until an ad is ready, then shows it. It waits with no limit.
 		while(!Advertisement.IsReady()) { yield return null; }
-		{ Advertisement.Show(); }
+		Advertisement.Show();
 	}
 }
